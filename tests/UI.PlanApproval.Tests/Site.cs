@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
-using System.Web;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,7 +15,9 @@ namespace UI.PlanApproval.Tests
     {
         public const string List = "FrmPlanApproval/Default.aspx?MenuID=PLN01", Edit = "FrmPlanApprovalT_PlanApproval/Modify.aspx?MenuID=PLN01";
         readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri("http://127.0.0.1:8079/") };
+        public static readonly short Year = (short)DateTime.Today.Year;
         public string Html;
+
 
         public Site(int usrSysNo = 1)
         {
@@ -28,7 +29,7 @@ namespace UI.PlanApproval.Tests
         static string Attr(string tag, string name)
         {
             var m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-            return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+            return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
         }
 
         //送出畫面上的欄位，再以 "name=value" 覆寫；button 為按鈕名稱或 __EVENTTARGET 的目標

@@ -36,7 +36,7 @@
     function fill(select, list, value) {
         select.innerHTML = '';
         list.forEach(function (o) { select.add(new Option(o.text, o.value)); });
-        select.value = value == null ? '' : value;
+        if (value != null) select.value = value;
     }
     var formStatus = $('hdfFormStatus').value, readOnly = formStatus == '查詢' || formStatus == '刪除', departs, ranks;
     //出差人員：部門、人員、職稱，送出時轉為JSON
