@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -25,6 +26,9 @@ namespace UI.PlanApproval.Tests
         }
 
         public string Get(string url) => Html = http.GetStringAsync(url).Result;
+
+        public string Call(string method, string json)
+            => http.PostAsync("FrmPlanApprovalT_PlanApproval/Modify.aspx/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
 
         static string Attr(string tag, string name)
         {
