@@ -8,14 +8,16 @@ export PGOPTIONS='-c client_min_messages=warning'
 PSQL="psql -q -v VERBOSITY=terse -h 127.0.0.1 -p 54329 -U postgres -v ON_ERROR_STOP=1"
 dotnet build src/UI.PlanApproval.Web -v q -nologo
 mkdir -p $DATA/nginx && chmod 755 $DATA
-if [ ! -d $DATA/pg ]; then
-    install -d -o postgres -m 700 $DATA/pg
-    runuser -u postgres -- $PG/initdb -A trust -U postgres -E UTF8 --locale=C.UTF-8 -D $DATA/pg >/dev/null
+PGDATA=$DATA/pg
+runuser -u postgres -- test -x $DATA || PGDATA=/var/lib/postgresql/planapproval-$(pwd | md5sum | cut -c1-8)
+if [ ! -d $PGDATA ]; then
+    install -d -o postgres -m 700 $PGDATA
+    runuser -u postgres -- $PG/initdb -A trust -U postgres -E UTF8 --locale=C.UTF-8 -D $PGDATA >/dev/null
 fi
-runuser -u postgres -- $PG/pg_ctl -D $DATA/pg -l $DATA/pg/log -o "-p 54329 -k /tmp -c listen_addresses=127.0.0.1" -w start >/dev/null
+runuser -u postgres -- $PG/pg_ctl -D $PGDATA -l $PGDATA/log -o "-p 54329 -k /tmp -c listen_addresses=127.0.0.1" -w start >/dev/null
 stop() {
     kill $FCGI $(cat $DATA/nginx/pid 2>/dev/null) 2>/dev/null || true
-    runuser -u postgres -- $PG/pg_ctl -D $DATA/pg -w stop >/dev/null
+    runuser -u postgres -- $PG/pg_ctl -D $PGDATA -w stop >/dev/null
 }
 trap stop EXIT
 if [ "$1" = test ] || ! $PSQL -d planapproval -c '' 2>/dev/null; then
@@ -25,6 +27,7 @@ fi
 fastcgi-mono-server4 /applications=/:$WEB /socket=tcp:127.0.0.1:9079 >$DATA/fastcgi.log 2>&1 &
 FCGI=$!
 cat >$DATA/nginx/nginx.conf <<CONF
+user root;
 pid $DATA/nginx/pid;
 error_log $DATA/nginx/error.log;
 events {}

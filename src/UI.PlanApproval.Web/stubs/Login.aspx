@@ -1,5 +1,5 @@
-<%@ Page Language="C#" %>
 <%-- Stand-in for the portal's sign-in (another program): puts a sysBaseUser's number, name and this year into the session. --%>
+<%@ Page Language="C#" %>
 <script runat="server">
     protected void Page_Load(object sender, EventArgs e)
     {
