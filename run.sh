@@ -3,7 +3,7 @@
 # ./run.sh test:  the same with the seed data loaded anew, then the tests
 set -e
 cd "$(dirname "$0")"
-ROOT=$PWD WEB=$PWD/src/UI.PlanApproval.Web DATA=$PWD/.data PG=/usr/lib/postgresql/15/bin
+WEB=$PWD/src/UI.PlanApproval.Web DATA=$PWD/.data PG=/usr/lib/postgresql/15/bin
 export PGOPTIONS='-c client_min_messages=warning'
 PSQL="psql -q -v VERBOSITY=terse -h 127.0.0.1 -p 54329 -U postgres -v ON_ERROR_STOP=1"
 dotnet build src/UI.PlanApproval.Web -v q -nologo
