@@ -128,6 +128,7 @@ namespace UI.PlanApproval.Tests
             Assert.Equal("{\"d\":[{\"value\":1,\"text\":\"王小明\"},{\"value\":3,\"text\":\"陳美玲\"}]}", site.Call("LoadDepUser", "{\"depCode\":\"D01\"}"));
             Assert.Contains("{\"value\":\"R3\",\"text\":\"科員\"}", site.Call("LoadRankName", "{}"));
             Assert.Contains("\"ctmUserSysNo\":3", site.Call("LoadTrlMember", "{\"codCodeVer\":" + Year + ",\"plnTrlAppCode\":1}"));
+            Assert.Equal("{\"d\":null}", new Site(2).Call("LoadTrlMember", "{\"codCodeVer\":" + Year + ",\"plnTrlAppCode\":1}"));
         }
 
         [Fact]

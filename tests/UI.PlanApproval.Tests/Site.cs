@@ -28,7 +28,7 @@ namespace UI.PlanApproval.Tests
         public string Get(string url) => Html = http.GetStringAsync(url).Result;
 
         public string Call(string method, string json)
-            => http.PostAsync("FrmPlanApprovalT_PlanApproval/Modify.aspx/" + method, new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
+            => http.PostAsync("FrmPlanApprovalT_PlanApproval/Modify.aspx/" + method + "?MenuID=PLN01", new StringContent(json, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync().Result;
 
         static string Attr(string tag, string name)
         {

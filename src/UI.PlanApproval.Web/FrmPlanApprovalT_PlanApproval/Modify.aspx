@@ -30,13 +30,14 @@
 <script>
     function $(id) { return document.getElementById(id); }
     function call(method, args) {
-        return fetch('Modify.aspx/' + method, { method: 'POST', headers: { 'Content-Type': 'application/json; charset=utf-8' }, body: JSON.stringify(args || {}) })
+        return fetch('Modify.aspx/' + method + location.search, { method: 'POST', headers: { 'Content-Type': 'application/json; charset=utf-8' }, body: JSON.stringify(args || {}) })
             .then(function (r) { return r.json(); }).then(function (j) { return j.d; });
     }
     function fill(select, list, value) {
         select.innerHTML = '';
         list.forEach(function (o) { select.add(new Option(o.text, o.value)); });
         if (value != null) select.value = value;
+        if (select.selectedIndex < 0) select.selectedIndex = 0;
     }
     var formStatus = $('hdfFormStatus').value, readOnly = formStatus == '查詢' || formStatus == '刪除', departs, ranks;
     //出差人員：部門、人員、職稱，送出時轉為JSON

@@ -164,11 +164,22 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
             return result;
         }
 
+        //頁面方法不經過Page_Load，須再檢查選單權限
+        static bool checkMenu()
+        {
+            HttpContext context = HttpContext.Current;
+            using (sysMenuBaseDAO dao = new sysMenuBaseDAO())
+            {
+                return !string.IsNullOrWhiteSpace(dao.checkMenu(context.Request.QueryString["MenuID"], DBConver.ToShort(context.Session["default_UserSysNo"])));
+            }
+        }
+
         [WebMethod]
         [System.Web.Script.Services.ScriptMethod(ResponseFormat = System.Web.Script.Services.ResponseFormat.Json)]
         public static IList LoadcodDepartName()
         {
             IList result = null;
+            if (!checkMenu()) return result;
             using (codDepartNameDAO dao = new codDepartNameDAO())
             {
                 result = dao.GetDepSelectList();
@@ -181,6 +192,7 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
         public static IList LoadDepUser(string depCode)
         {
             IList result = null;
+            if (!checkMenu()) return result;
             using (sysBaseUserDAO dao = new sysBaseUserDAO())
             {
                 result = dao.GetUser2Sel(depCode);
@@ -193,6 +205,7 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
         public static IList LoadTrlMember(int codCodeVer, int plnTrlAppCode)
         {
             IList result = null;
+            if (!checkMenu()) return result;
             using (codTrlMemberDAO dao = new codTrlMemberDAO())
             {
                 result = dao.GetListByYearCode(DBConver.ToShort(codCodeVer), plnTrlAppCode);
@@ -205,6 +218,7 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
         public static IList LoadRankName()
         {
             IList result = null;
+            if (!checkMenu()) return result;
             using (codRankNameDAO dao = new codRankNameDAO())
             {
                 result = dao.GetList();
