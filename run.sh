@@ -37,6 +37,7 @@ http {
     fastcgi_temp_path $DATA/nginx/fastcgi;
     server {
         listen 127.0.0.1:8079;
+        charset utf-8;
         root $WEB;
         location / {
             fastcgi_pass 127.0.0.1:9079;

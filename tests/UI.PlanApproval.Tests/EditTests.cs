@@ -61,6 +61,7 @@ namespace UI.PlanApproval.Tests
             Assert.DoesNotContain("btnSave", site.Html);
             Assert.DoesNotContain("btnDelete", site.Html);
             Assert.DoesNotContain("panplnModify", site.Get(Edit("查詢", 1)));
+            Assert.Contains("查無此筆資料!", site.Get(Edit("查詢", 999)));
         }
 
         [Fact]
@@ -91,6 +92,9 @@ namespace UI.PlanApproval.Tests
                 site.Post(Edit("修改", 202), "btnSave", "txtplnTrlAppName=", Members);
                 Assert.Contains("儲存失敗!", site.Html);
                 Assert.Equal("測試202", Plan(202).plnTrlAppName);
+                Assert.Equal(new short[] { 3 }, UsersOf(202));
+                BaseDAO.Scalar("delete from actPlanApproval where plnTrlAppCode=202");
+                Assert.Contains("查無此筆資料!", site.Post(Edit("修改", 202), "btnSave", "txtplnTrlAppName=改名", Members));
                 Assert.Equal(new short[] { 3 }, UsersOf(202));
             }
             finally { Drop(202); }

@@ -48,6 +48,11 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
                 else
                 {
                     actPlanApproval model = getData();
+                    if (model == null)
+                    {
+                        ToolsFun.WebMsgFun.Show("查無此筆資料!");
+                        Response.End();
+                    }
                     bool isApply = false;
                     if (model.plnModifyDate.HasValue || !string.IsNullOrEmpty(model.plnModifyPrjNo) || !string.IsNullOrEmpty(model.plnModifyFlag))
                     {
@@ -254,7 +259,8 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
                     {
                         if (FormStatus == PageFormStatus.修改)
                         {
-                            if (dao.Modify(model)) dao.Save();
+                            if (!dao.Modify(model)) throw new Exception("查無此筆資料!");
+                            dao.Save();
                             jsMsg = "資料更新成功！";
                         }
                         else if (FormStatus == PageFormStatus.新增)
