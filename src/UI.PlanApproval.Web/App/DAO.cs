@@ -118,7 +118,7 @@ namespace ShareTable.DAO
 
     public class actMainDAO : BaseDAO
     {
-        public actMain GetData(int acmYear, int plnTrlAppCode)
+        public actMain GetData(short acmYear, int plnTrlAppCode)
             => Query<actMain>("select * from actMain where acmYear=@p0 and plnTrlAppCode=@p1", acmYear, plnTrlAppCode).FirstOrDefault();
     }
 

@@ -79,7 +79,6 @@ namespace UI.PlanApproval.Web.FrmPlanApproval
 
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
         {
-            GridView v = (GridView)sender;
             GridViewRow row = e.Row;
 
             actPlanApproval item = row.DataItem as actPlanApproval;
@@ -97,8 +96,8 @@ namespace UI.PlanApproval.Web.FrmPlanApproval
 
                 if (PageBar.SelectedIndex == row.RowIndex) hlkSelect.Text = "V";
 
-                string keyKeys = item.acmYear + "_"+ item.plnTrlAppCode.ToString();
-                row.SetControlToolTip(keyKeys.ToString());
+                string keys = item.acmYear + "_"+ item.plnTrlAppCode.ToString();
+                row.SetControlToolTip(keys);
 
             }
         }

@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Collections;
 using System.Web.Services;
-using lib = MyLibrary;
 using Core.Model;
 using DBModel;
 using ShareTable.DAO;
@@ -107,7 +106,7 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
             bool isRuning = false;
             using (actMainDAO dao = new actMainDAO())
             {
-                actMain act = dao.GetData((int)model.acmYear, model.plnTrlAppCode);
+                actMain act = dao.GetData(model.acmYear, model.plnTrlAppCode);
                 if (act != null)
                 {
                     isRuning = true;
@@ -307,8 +306,8 @@ namespace UI.PlanApproval.Web.FrmPlanApprovalT_PlanApproval
             model.acmYear = DBConver.ToShort(DefYear);
             try
             {
-                bool isRuning = !dataRuning(model);//計畫的旅次上傳與預算書的旅次上傳，則禁止刪除
-                if (isRuning)
+                bool canDelete = !dataRuning(model);//計畫的旅次上傳與預算書的旅次上傳，則禁止刪除
+                if (canDelete)
                 {
                     using (System.Transactions.TransactionScope scoTran = new System.Transactions.TransactionScope())
                     {
